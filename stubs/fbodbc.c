@@ -13,7 +13,7 @@ short SQLDriverConnect(void *dbc, void *wnd, char *in, short inLen, char *out, s
 {
     char src[2048], conn[4096];
     snprintf(src, sizeof src, "%.*s", inLen < 0 ? (int)strlen(in) : inLen, in);
-    char *db = strstr(src, "DbName=");
+    const char *db = strstr(src, "DbName=");
     db = db ? db + 7 : "";
     snprintf(conn, sizeof conn, "Database=%.*s;%s", (int)strcspn(db, ";"), db, src);
     connect_t next = (connect_t)dlsym(RTLD_NEXT, "SQLDriverConnect");
