@@ -22,7 +22,9 @@ namespace GetLib.Tests
     public class GetLibTests
     {
         static readonly string Dir = Path.Combine(Path.GetTempPath(), "getlib-" + Guid.NewGuid());
-        static readonly string Plugin = typeof(Plugin).Assembly.Location;
+        static readonly string PluginFile = typeof(Plugin).Assembly.Location;
+
+        const string EncodedPass = "\u00B5\u0454\u00A4\u0490";
 
         static GetLibTests()
         {
@@ -38,7 +40,7 @@ namespace GetLib.Tests
         public void LoadLibFromFile_ShowForm_GetValue()
         {
             var lib = new GetLibClass();
-            Assert.True(lib.LoadLibFromFile(Plugin, "GetLib.Tests.Plugin"));
+            Assert.True(lib.LoadLibFromFile(PluginFile, "GetLib.Tests.Plugin"));
             Assert.True(lib.ShowForm("a;b"));
             Assert.False(lib.ShowForm("a,b"));
             Assert.Equal("Mass=P-1", lib.GetValue("Mass", "P-1"));
@@ -52,7 +54,7 @@ namespace GetLib.Tests
 
         [Theory]
         [InlineData("\u040F\u0405\u00A0\u2014\u0408\u00AC\u0451\u041C", "pass")]
-        [InlineData("\u00B5\u0454\u00A4\u0490", "pass")]
+        [InlineData(EncodedPass, "pass")]
         public void GetPass_Decodes(string encoded, string pass)
         {
             SetPass(encoded);
@@ -62,7 +64,7 @@ namespace GetLib.Tests
         [Fact]
         public void LoadLibFromBase()
         {
-            SetPass("\u00B5\u0454\u00A4\u0490");
+            SetPass(EncodedPass);
             string db = Path.Combine(Dir, "lib.db");
             Directory.CreateDirectory(Dir);
             using (var conn = new OdbcConnection("Driver=Firebird/InterBase(r) driver; DbName=" + db))
@@ -71,7 +73,7 @@ namespace GetLib.Tests
                 new OdbcCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "library_dll.sql")), conn).ExecuteNonQuery();
                 var cmd = new OdbcCommand("insert into LIBRARY_DLL (NAME, CONTENT) values (?, ?)", conn);
                 cmd.Parameters.AddWithValue("@name", "plugin");
-                cmd.Parameters.AddWithValue("@content", File.ReadAllBytes(Plugin));
+                cmd.Parameters.AddWithValue("@content", File.ReadAllBytes(PluginFile));
                 cmd.ExecuteNonQuery();
             }
             var lib = new GetLibClass();
